@@ -10,7 +10,6 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
   using Bralerio.Shared.VMGold;
   using Bralerio.AppServices.Exception;
   using Bralerio.Shared.DataAccess;
-  using CommonLibrary = Bralerio.Shared.CommonLibrary;
   #endregion
 
   internal class CustomerGroup

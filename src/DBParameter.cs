@@ -1,0 +1,4 @@
+namespace Bralerio.Shared
+{
+    public record DBParameter(string Name, object Value);
+}

@@ -1,0 +1,7 @@
+namespace Bralerio.Shared.VMGold
+{
+    public enum DEMasterDetails
+    {
+        Area, Bank, OrganizationBranch, SaleChannels, CustomerGroup
+    }
+}

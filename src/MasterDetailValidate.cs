@@ -1,0 +1,60 @@
+#region "Using"
+using System;
+using System.Data;
+using System.Data.OleDb;
+using Bralerio.Shared.VMGold;
+using Bralerio.Shared.DataAccess;
+using Bralerio.AppServices.Exception;
+#endregion
+
+namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
+{
+    /// <summary>
+    /// Uniqueness rules that a master row must pass before it is saved.
+    /// </summary>
+    internal class MasterDetailValidate
+    {
+        private DataLib dataLibrary = null;
+
+        internal MasterDetailValidate(DataLib dataLib)
+        {
+            dataLibrary = dataLib;
+        }
+
+        /// <summary>
+        /// Returns true when the row's key name is on no other row (its own ID left out);
+        /// otherwise throws the application Exception with one database constraint error.
+        /// </summary>
+        internal bool CheckUniqueValidation(DataRow masterRow, DEMasterDetails masterDetail)
+        {
+            string query = "";
+            string column = "";
+            string idColumn = "";
+            string message = "";
+            IDbDataParameter[] oDbParameters = new IDbDataParameter[2];
+
+            switch (masterDetail)
+            {
+                case DEMasterDetails.Area:
+                    query = "SELECT COUNT(*) FROM UCAreaMast WHERE AreaName = ? AND AreaID <> ?";
+                    column = "AreaName";
+                    idColumn = "AreaID";
+                    message = "Duplicate Area Name.";
+                    break;
+            }
+
+            oDbParameters[0] = new OleDbParameter("@name", OleDbType.VarChar, 50);
+            oDbParameters[0].Value = masterRow[column];
+            oDbParameters[1] = new OleDbParameter("@id", OleDbType.Integer);
+            oDbParameters[1].Value = DBLibrary.IsNull(masterRow[idColumn], typeof(int));
+
+            if (Convert.ToInt32(dataLibrary.ExecuteScalar(null, CommandType.Text, query, oDbParameters)) > 0)
+            {
+                ErrorCollection errors = new ErrorCollection();
+                errors.Add("0~" + (int)ErrorTypes.DatabaseConstraintErrors + "~" + column + "~" + message);
+                throw new Bralerio.AppServices.Exception.Exception(errors);
+            }
+            return true;
+        }
+    }
+}
