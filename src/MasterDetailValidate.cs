@@ -41,6 +41,12 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
                     idColumn = "AreaID";
                     message = "Duplicate Area Name.";
                     break;
+                case DEMasterDetails.Bank:
+                    query = "SELECT COUNT(*) FROM UCBankMast WHERE BankName = ? AND BankID <> ?";
+                    column = "BankName";
+                    idColumn = "BankID";
+                    message = "Duplicate Bank Name.";
+                    break;
             }
 
             oDbParameters[0] = new OleDbParameter("@name", OleDbType.VarChar, 50);

@@ -90,7 +90,7 @@ namespace System.Data.OleDb
                 using (SqliteDataReader reader = command.ExecuteReader())
                 {
                     List<object[]> rows = new List<object[]>();
-                    string[] declared = new string[reader.FieldCount];
+                    string[] declared = Enumerable.Range(0, reader.FieldCount).Select(reader.GetDataTypeName).ToArray();
                     while (reader.Read())
                     {
                         object[] values = new object[reader.FieldCount];
@@ -98,7 +98,7 @@ namespace System.Data.OleDb
                         rows.Add(values);
                         for (int i = 0; i < values.Length; i++)
                         {
-                            declared[i] = declared[i] ?? (values[i] is DBNull ? null : reader.GetDataTypeName(i));
+                            declared[i] = declared[i] == "BLOB" && !(values[i] is DBNull) ? reader.GetDataTypeName(i) : declared[i];
                         }
                     }
                     for (int i = 0; i < reader.FieldCount; i++)
