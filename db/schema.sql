@@ -47,3 +47,43 @@ CREATE PROCEDURE spBankDetailDelete (pBankID INTEGER, pBranchID INTEGER, pAddres
 DELETE FROM UCBranMast WHERE BranID = pBranchID;
 CREATE PROCEDURE spBankMasterDelete (pBankID INTEGER) AS
 DELETE FROM UCBankMast WHERE BankID = pBankID;
+CREATE TABLE UCOrgaBranMapp (BranID INTEGER NOT NULL PRIMARY KEY, SystReco BIT);
+INSERT INTO UCBranMast (BranID, BranName) VALUES (1, 'Head Office');
+INSERT INTO UCOrgaBranMapp (BranID, SystReco) VALUES (1, true);
+CREATE TABLE UCContPersMast (ContPersID INTEGER NOT NULL PRIMARY KEY, ContPersName TEXT(50), Designation TEXT(20), Department TEXT(20), EmaiID TEXT(75), DOB DATETIME, IsPrim BIT, IsEmail BIT, IsMobile BIT, IsLandline BIT, IsMail BIT, SMSTeleID INTEGER, Remarks TEXT(100));
+CREATE TABLE UCBranContPersMapp (BranID INTEGER NOT NULL, ContPersID INTEGER NOT NULL, PRIMARY KEY (BranID, ContPersID));
+CREATE TABLE UCTeleMast (TeleID INTEGER NOT NULL PRIMARY KEY, CounID SMALLINT, AreaCode TEXT(6), TeleNo TEXT(15), TeleType TEXT(1), Extension TEXT(5), IsDefault BIT, ServProvID SMALLINT, Remarks TEXT(50));
+CREATE TABLE UCContPersTeleMapp (TeleID INTEGER NOT NULL, ContPersID INTEGER NOT NULL, PRIMARY KEY (TeleID, ContPersID));
+CREATE TABLE UCAddrTeleMapp (AddrTeleMappID INTEGER NOT NULL PRIMARY KEY, TeleID INTEGER, AddrID INTEGER);
+CREATE TABLE UCSaleChanMast (SaleChanID INTEGER NOT NULL PRIMARY KEY, ChanCode TEXT(15), ChanName TEXT(30), ChanShorName TEXT(15), ChanType BYTE, BranID INTEGER, EmplDesiID SMALLINT, DateOfAsso DATETIME, DateOfLeav DATETIME, AddrID INTEGER, DateOfBirt DATETIME, MarrDate DATETIME, SpouName TEXT(30), EmaiID TEXT(75), ARN TEXT(10), PAN TEXT(10), BankName TEXT(50), BankBran TEXT(30), BankAccoNumb TEXT(20), BankAccoType TEXT(10), MICRNumb TEXT(10), IsTDS BIT, ModiBy INTEGER, SaleChanGrouID INTEGER, TDSPerc DECIMAL(5,2), SystReco BIT DEFAULT false);
+CREATE PROCEDURE spOrganizationBranchGetKeyRows (pSortColumn TEXT(50)) AS
+SELECT B.BranID FROM UCBranMast B INNER JOIN UCOrgaBranMapp M ON B.BranID = M.BranID
+WHERE M.SystReco = false ORDER BY IIF(pSortColumn = '[BranName]', B.BranName, NULL), B.BranID;
+CREATE PROCEDURE spOrganizationBranchGetRow (pBranchID INTEGER) AS
+SELECT B.BranID, B.BranName, B.EmaiID, B.ModiBy, A.AddrID, A.Addr1, A.Addr2, A.Addr3, A.Addr4, A.City, A.StatID, A.CounID, A.StatDesc, A.PinCode
+FROM UCBranMast B LEFT JOIN UCAddrMast A ON B.AddrID = A.AddrID WHERE B.BranID = pBranchID;
+CREATE PROCEDURE spOrganizationBranchContactGet (pBranchID INTEGER) AS
+SELECT C.ContPersID, C.ContPersName, C.Designation, C.EmaiID, C.DOB, C.IsPrim, C.ContPersID AS ContactIndex, 0 AS RowStatus
+FROM UCContPersMast C INNER JOIN UCBranContPersMapp M ON C.ContPersID = M.ContPersID WHERE M.BranID = pBranchID ORDER BY C.ContPersID;
+CREATE PROCEDURE spOrganizationBranchTelephoneGet (pBranchID INTEGER) AS
+SELECT T.TeleID, T.CounID, T.AreaCode, T.TeleNo, T.TeleType, T.Extension, T.IsDefault, P.ContPersID AS ContactTeleIndex, 0 AS RowStatus
+FROM (UCTeleMast T INNER JOIN UCContPersTeleMapp P ON T.TeleID = P.TeleID) INNER JOIN UCBranContPersMapp M ON P.ContPersID = M.ContPersID
+WHERE M.BranID = pBranchID ORDER BY T.TeleID;
+CREATE PROCEDURE spOrganizationBranchMappSave (pBranchID INTEGER) AS
+INSERT INTO UCOrgaBranMapp (BranID, SystReco) VALUES (pBranchID, false);
+CREATE PROCEDURE spContactPersonSave (pContactPerson TEXT(50), pDesignation TEXT(20), pDepartment TEXT(20), pEmailID TEXT(75), pDateOfBirth DATETIME, pIsPrimary BIT, pIsEmail BIT, pIsMobile BIT, pIsLandline BIT, pIsMail BIT, pSMSTeleID INTEGER, pRemarks TEXT(100), pContPersonID INTEGER) AS
+INSERT INTO UCContPersMast (ContPersID, ContPersName, Designation, Department, EmaiID, DOB, IsPrim, IsEmail, IsMobile, IsLandline, IsMail, SMSTeleID, Remarks)
+VALUES (pContPersonID, pContactPerson, pDesignation, pDepartment, pEmailID, pDateOfBirth, pIsPrimary, pIsEmail, pIsMobile, pIsLandline, pIsMail, pSMSTeleID, pRemarks);
+CREATE PROCEDURE spContactPersonUpdate (pContactPerson TEXT(50), pDesignation TEXT(20), pDepartment TEXT(20), pEmailID TEXT(75), pDateOfBirth DATETIME, pIsPrimary BIT, pIsEmail BIT, pIsMobile BIT, pIsLandline BIT, pIsMail BIT, pSMSTeleID INTEGER, pRemarks TEXT(100), pContPersonID INTEGER) AS
+UPDATE UCContPersMast SET ContPersName = pContactPerson, Designation = pDesignation, Department = pDepartment, EmaiID = pEmailID, DOB = pDateOfBirth, IsPrim = pIsPrimary,
+IsEmail = pIsEmail, IsMobile = pIsMobile, IsLandline = pIsLandline, IsMail = pIsMail, SMSTeleID = pSMSTeleID, Remarks = pRemarks WHERE ContPersID = pContPersonID;
+CREATE PROCEDURE spBranchContactPersonMappSave (pBranchID INTEGER, pContactPersonID INTEGER) AS
+INSERT INTO UCBranContPersMapp (BranID, ContPersID) VALUES (pBranchID, pContactPersonID);
+CREATE PROCEDURE spContactPersonTelephoneMappSave (pTeleID INTEGER, pContactPersonID INTEGER) AS
+INSERT INTO UCContPersTeleMapp (TeleID, ContPersID) VALUES (pTeleID, pContactPersonID);
+CREATE PROCEDURE spTelephoneSave (pCountryID SMALLINT, pAreaCode TEXT(6), pTeleNo TEXT(15), pTeleType TEXT(1), pExtension TEXT(5), pIsDefault BIT, pServiceProviderID SMALLINT, pRemarks TEXT(50), pTeleID INTEGER) AS
+INSERT INTO UCTeleMast (TeleID, CounID, AreaCode, TeleNo, TeleType, Extension, IsDefault, ServProvID, Remarks)
+VALUES (pTeleID, pCountryID, pAreaCode, pTeleNo, pTeleType, pExtension, pIsDefault, pServiceProviderID, pRemarks);
+CREATE PROCEDURE spTelephoneUpdate (pCountryID SMALLINT, pAreaCode TEXT(6), pTeleNo TEXT(15), pTeleType TEXT(1), pExtension TEXT(5), pIsDefault BIT, pServiceProviderID SMALLINT, pRemarks TEXT(50), pTeleID INTEGER) AS
+UPDATE UCTeleMast SET CounID = pCountryID, AreaCode = pAreaCode, TeleNo = pTeleNo, TeleType = pTeleType, Extension = pExtension, IsDefault = pIsDefault,
+ServProvID = pServiceProviderID, Remarks = pRemarks WHERE TeleID = pTeleID;

@@ -47,6 +47,12 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
                     idColumn = "BankID";
                     message = "Duplicate Bank Name.";
                     break;
+                case DEMasterDetails.OrganizationBranch:
+                    query = "SELECT COUNT(*) FROM UCBranMast B INNER JOIN UCOrgaBranMapp M ON B.BranID = M.BranID WHERE B.BranName = ? AND B.BranID <> ?";
+                    column = "BranName";
+                    idColumn = "BranID";
+                    message = "Duplicate Branch Name.";
+                    break;
             }
 
             oDbParameters[0] = new OleDbParameter("@name", OleDbType.VarChar, 50);

@@ -193,9 +193,9 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
                 DataTable contactTelephoneTable = organizationBranchContactData.Tables["contactTelephoneTable"];
                 //SAVE BRANCH INFORMATION IN UCBranMast
                 int branchID = SaveBranchDetails(addressID, organizationBranchRow, sqlTrans);
-                // The organization mapping is added only when BranID is DBNull. A branch passed
-                // with BranID 0 is inserted by SaveBranchDetails but gets no mapping here.
-                if (organizationBranchRow["BranID"] == DBNull.Value)
+                // The organization mapping is added for a new branch: BranID DBNull or 0, the same
+                // test that makes SaveBranchDetails insert it.
+                if (organizationBranchRow["BranID"] == DBNull.Value || Convert.ToInt32(organizationBranchRow["BranID"]) == 0)
                 {
                     SaveOrganizationBranchMappings(branchID, sqlTrans);
                 }
@@ -248,7 +248,7 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
 			{
 				funcName= "spBranchSave";
 
-				sprocParameters = new IDbDataParameter[6];
+				sprocParameters = new IDbDataParameter[7];
 
 				if (organizationBranchRow["BranID"] == DBNull.Value || Convert.ToInt32(organizationBranchRow["BranID"]) == 0)
 				{
@@ -267,7 +267,8 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
                 sprocParameters[3] = new OleDbParameter("@isDefa", OleDbType.Integer);
 				
 				sprocParameters[4] = new OleDbParameter("@modiBy", OleDbType.Integer);
-                sprocParameters[5] = new OleDbParameter("@branchID", OleDbType.Integer);
+                sprocParameters[5] = new OleDbParameter("@remarks", OleDbType.VarChar, 100);
+                sprocParameters[6] = new OleDbParameter("@branchID", OleDbType.Integer);
 
                 sprocParameters[0].Value = organizationBranchRow["BranName"];
                 sprocParameters[1].Value = addressID;
@@ -276,7 +277,8 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
                 sprocParameters[3].Value = DBNull.Value;
 				
 				sprocParameters[4].Value = organizationBranchRow["ModiBy"];
-                sprocParameters[5].Value = branchID;
+                sprocParameters[5].Value = DBNull.Value;
+                sprocParameters[6].Value = branchID;
 
 				dataLibrary.ExecuteNonQuery(trans, CommandType.StoredProcedure, funcName, sprocParameters);
                 return branchID;
