@@ -54,8 +54,8 @@ CREATE TABLE UCContPersMast (ContPersID INTEGER NOT NULL PRIMARY KEY, ContPersNa
 CREATE TABLE UCBranContPersMapp (BranID INTEGER NOT NULL, ContPersID INTEGER NOT NULL, PRIMARY KEY (BranID, ContPersID));
 CREATE TABLE UCTeleMast (TeleID INTEGER NOT NULL PRIMARY KEY, CounID SMALLINT, AreaCode TEXT(6), TeleNo TEXT(15), TeleType TEXT(1), Extension TEXT(5), IsDefault BIT, ServProvID SMALLINT, Remarks TEXT(50));
 CREATE TABLE UCContPersTeleMapp (TeleID INTEGER NOT NULL, ContPersID INTEGER NOT NULL, PRIMARY KEY (TeleID, ContPersID));
-CREATE TABLE UCAddrTeleMapp (AddrTeleMappID INTEGER NOT NULL PRIMARY KEY, TeleID INTEGER, AddrID INTEGER);
-CREATE TABLE UCSaleChanMast (SaleChanID INTEGER NOT NULL PRIMARY KEY, ChanCode TEXT(15), ChanName TEXT(30), ChanShorName TEXT(15), ChanType BYTE, BranID INTEGER, EmplDesiID SMALLINT, DateOfAsso DATETIME, DateOfLeav DATETIME, AddrID INTEGER, DateOfBirt DATETIME, MarrDate DATETIME, SpouName TEXT(30), EmaiID TEXT(75), ARN TEXT(10), PAN TEXT(10), BankName TEXT(50), BankBran TEXT(30), BankAccoNumb TEXT(20), BankAccoType TEXT(10), MICRNumb TEXT(10), IsTDS BIT, ModiBy INTEGER, SaleChanGrouID INTEGER, TDSPerc DECIMAL(5,2), SystReco BIT DEFAULT false);
+CREATE TABLE UCAddrTeleMapp (AddrTeleMappID INTEGER NOT NULL PRIMARY KEY, TeleID INTEGER REFERENCES UCTeleMast (TeleID) ON DELETE CASCADE, AddrID INTEGER);
+CREATE TABLE UCSaleChanMast (SaleChanID INTEGER NOT NULL PRIMARY KEY, ChanCode TEXT(15), ChanName TEXT(30), ChanShorName TEXT(15), ChanType BYTE, BranID INTEGER, EmplDesiID SMALLINT, DateOfAsso DATETIME, DateOfLeav DATETIME, AddrID INTEGER, DateOfBirt DATETIME, MarrDate DATETIME, SpouName TEXT(30), EmaiID TEXT(75), ARN TEXT(10), PAN TEXT(10), BankName TEXT(50), BankBran TEXT(30), BankAccoNumb TEXT(20), BankAccoType TEXT(10), MICRNumb TEXT(10), IsTDS BIT, ModiBy INTEGER, SaleChanGrouID INTEGER, TDSPerc DECIMAL(5,2), SystReco BIT);
 CREATE PROCEDURE spOrganizationBranchGetKeyRows (pSortColumn TEXT(50)) AS
 SELECT B.BranID FROM UCBranMast B INNER JOIN UCOrgaBranMapp M ON B.BranID = M.BranID
 WHERE M.SystReco = false ORDER BY IIF(pSortColumn = '[BranName]', B.BranName, NULL), B.BranID;
@@ -87,3 +87,38 @@ VALUES (pTeleID, pCountryID, pAreaCode, pTeleNo, pTeleType, pExtension, pIsDefau
 CREATE PROCEDURE spTelephoneUpdate (pCountryID SMALLINT, pAreaCode TEXT(6), pTeleNo TEXT(15), pTeleType TEXT(1), pExtension TEXT(5), pIsDefault BIT, pServiceProviderID SMALLINT, pRemarks TEXT(50), pTeleID INTEGER) AS
 UPDATE UCTeleMast SET CounID = pCountryID, AreaCode = pAreaCode, TeleNo = pTeleNo, TeleType = pTeleType, Extension = pExtension, IsDefault = pIsDefault,
 ServProvID = pServiceProviderID, Remarks = pRemarks WHERE TeleID = pTeleID;
+CREATE VIEW vwSalesChannels AS
+SELECT SaleChanID, ChanCode, ChanName, ChanShorName, ChanType, BranID, SaleChanGrouID, SystReco FROM UCSaleChanMast;
+CREATE PROCEDURE spSalesChannelRow (pSaleChanID INTEGER) AS
+SELECT S.SaleChanID, S.ChanCode, S.ChanName, S.ChanShorName, S.ChanType, S.BranID, S.EmplDesiID, S.DateOfAsso, S.DateOfLeav, S.DateOfBirt, S.MarrDate, S.SpouName, S.EmaiID,
+S.ARN, S.PAN, S.BankName, S.BankBran, S.BankAccoNumb, S.BankAccoType, S.MICRNumb, S.IsTDS, S.ModiBy, S.SaleChanGrouID, S.TDSPerc, S.SystReco,
+S.AddrID, A.Addr1, A.Addr2, A.Addr3, A.Addr4, A.City, A.StatID, A.CounID, A.StatDesc, A.PinCode
+FROM UCSaleChanMast S LEFT JOIN UCAddrMast A ON S.AddrID = A.AddrID WHERE S.SaleChanID = pSaleChanID;
+CREATE PROCEDURE spSalesChannelTelephoneGet (pSaleChanID INTEGER) AS
+SELECT T.TeleID, T.CounID, T.AreaCode, T.TeleNo, T.TeleType, T.Extension, T.IsDefault, 0 AS RowStatus
+FROM (UCTeleMast T INNER JOIN UCAddrTeleMapp M ON T.TeleID = M.TeleID) INNER JOIN UCSaleChanMast S ON M.AddrID = S.AddrID
+WHERE S.SaleChanID = pSaleChanID ORDER BY T.TeleID;
+CREATE PROCEDURE spSalesChannelSave (pChannelCode TEXT(15), pChannelName TEXT(30), pChannelShortName TEXT(15), pChannelType BYTE, pBranchID INTEGER, pDesignationID SMALLINT, pDateOfAssociation DATETIME, pDateOfLeave DATETIME, pAddressID INTEGER,
+pDateOfBirth DATETIME, pDateOfMarriage DATETIME, pSpouseName TEXT(30), pEmail TEXT(75), pARN TEXT(10), pPAN TEXT(10), pBankName TEXT(50), pBankBranch TEXT(30), pBankAccountNo TEXT(20), pBankAccountType TEXT(10), pMICR TEXT(10),
+pIsTDS BIT, pUserID INTEGER, pSaleChannelGroupID INTEGER, pTDSPerc DECIMAL, pSalesChannelID INTEGER) AS
+INSERT INTO UCSaleChanMast (SaleChanID, ChanCode, ChanName, ChanShorName, ChanType, BranID, EmplDesiID, DateOfAsso, DateOfLeav, AddrID, DateOfBirt, MarrDate, SpouName, EmaiID, ARN, PAN,
+BankName, BankBran, BankAccoNumb, BankAccoType, MICRNumb, IsTDS, ModiBy, SaleChanGrouID, TDSPerc, SystReco)
+VALUES (pSalesChannelID, pChannelCode, pChannelName, pChannelShortName, pChannelType, pBranchID, pDesignationID, pDateOfAssociation, pDateOfLeave, pAddressID, pDateOfBirth, pDateOfMarriage, pSpouseName, pEmail, pARN, pPAN,
+pBankName, pBankBranch, pBankAccountNo, pBankAccountType, pMICR, pIsTDS, pUserID, pSaleChannelGroupID, pTDSPerc, false);
+CREATE PROCEDURE spSalesChannelUpdate (pChannelCode TEXT(15), pChannelName TEXT(30), pChannelShortName TEXT(15), pChannelType BYTE, pBranchID INTEGER, pDesignationID SMALLINT, pDateOfAssociation DATETIME, pDateOfLeave DATETIME, pAddressID INTEGER,
+pDateOfBirth DATETIME, pDateOfMarriage DATETIME, pSpouseName TEXT(30), pEmail TEXT(75), pARN TEXT(10), pPAN TEXT(10), pBankName TEXT(50), pBankBranch TEXT(30), pBankAccountNo TEXT(20), pBankAccountType TEXT(10), pMICR TEXT(10),
+pIsTDS BIT, pUserID INTEGER, pSaleChannelGroupID INTEGER, pTDSPerc DECIMAL, pSalesChannelID INTEGER) AS
+UPDATE UCSaleChanMast SET ChanCode = pChannelCode, ChanName = pChannelName, ChanShorName = pChannelShortName, ChanType = pChannelType, BranID = pBranchID, EmplDesiID = pDesignationID,
+DateOfAsso = pDateOfAssociation, DateOfLeav = pDateOfLeave, AddrID = pAddressID, DateOfBirt = pDateOfBirth, MarrDate = pDateOfMarriage, SpouName = pSpouseName, EmaiID = pEmail, ARN = pARN, PAN = pPAN,
+BankName = pBankName, BankBran = pBankBranch, BankAccoNumb = pBankAccountNo, BankAccoType = pBankAccountType, MICRNumb = pMICR, IsTDS = pIsTDS, ModiBy = pUserID, SaleChanGrouID = pSaleChannelGroupID, TDSPerc = pTDSPerc
+WHERE SaleChanID = pSalesChannelID;
+CREATE PROCEDURE spTelephoneDelete (pTeleID INTEGER) AS
+DELETE FROM UCTeleMast WHERE TeleID = pTeleID;
+CREATE PROCEDURE spAddressTelephoneMappSave (pMappID INTEGER, pTeleID INTEGER, pAddressID INTEGER) AS
+INSERT INTO UCAddrTeleMapp (AddrTeleMappID, TeleID, AddrID) VALUES (pMappID, pTeleID, pAddressID);
+CREATE PROCEDURE spSalesChannelTelephoneDelete (pSaleChanID INTEGER) AS
+DELETE FROM UCTeleMast WHERE TeleID IN (SELECT M.TeleID FROM UCAddrTeleMapp M INNER JOIN UCSaleChanMast S ON M.AddrID = S.AddrID WHERE S.SaleChanID = pSaleChanID);
+CREATE PROCEDURE spSalesChannelAddressDelete (pSaleChanID INTEGER) AS
+DELETE FROM UCAddrMast WHERE AddrID IN (SELECT AddrID FROM UCSaleChanMast WHERE SaleChanID = pSaleChanID);
+CREATE PROCEDURE spSalesChannelDelete (pSaleChanID INTEGER) AS
+DELETE FROM UCSaleChanMast WHERE SaleChanID = pSaleChanID;

@@ -53,6 +53,12 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
                     idColumn = "BranID";
                     message = "Duplicate Branch Name.";
                     break;
+                case DEMasterDetails.SaleChannels:
+                    query = "SELECT COUNT(*) FROM UCSaleChanMast WHERE ChanCode = ? AND SaleChanID <> ?";
+                    column = "ChanCode";
+                    idColumn = "SaleChanID";
+                    message = "Duplicate Channel Code.";
+                    break;
             }
 
             oDbParameters[0] = new OleDbParameter("@name", OleDbType.VarChar, 50);

@@ -192,9 +192,8 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
                 parameters[4].Value = salesChannelRow["City"];
                 parameters[5].Value = salesChannelRow["StatID"];
 
-                // A country ID of 0 is sent as a database null rather than as 0. If CounID is
-                // DBNull, Convert.ToInt32 returns 0, so it is sent as null too.
-                if (Convert.ToInt32(salesChannelRow["CounID"]) != 0)
+                // A missing or zero country ID is sent as a database null rather than as 0.
+                if (salesChannelRow["CounID"] != DBNull.Value && Convert.ToInt32(salesChannelRow["CounID"]) != 0)
                 {
                     parameters[6].Value = salesChannelRow["CounID"];
                 }
