@@ -257,9 +257,9 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
             Convert.ToInt32(resAddressParameters[9].Value) == 0)
         {
             DeleteAddress(resAddressID, trans);
-            queryString = "Delete From UCAddrTeleMapp WHERE TeleID= " + Convert.ToInt32(customerGroupRow["RestID"].ToString());
+            queryString = "Delete From UCAddrTeleMapp WHERE TeleID= " + Convert.ToInt32(DBLibrary.IsNull(customerGroupRow["RestID"], typeof(int)));
             dataLibrary.ExecuteNonQuery(trans, CommandType.Text, queryString);
-            queryString = "Delete From UCTeleMast WHERE TeleID= " + Convert.ToInt32(customerGroupRow["RestID"].ToString());
+            queryString = "Delete From UCTeleMast WHERE TeleID= " + Convert.ToInt32(DBLibrary.IsNull(customerGroupRow["RestID"], typeof(int)));
             dataLibrary.ExecuteNonQuery(trans, CommandType.Text, queryString);
 
             resAddressID = 0;
@@ -507,9 +507,9 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
     }
     else
     {
-            queryString = "Delete From UCAddrTeleMapp WHERE TeleID= " + Convert.ToInt32(customerGroupRow["RestID"].ToString());
+            queryString = "Delete From UCAddrTeleMapp WHERE TeleID= " + Convert.ToInt32(DBLibrary.IsNull(customerGroupRow["RestID"], typeof(int)));
             dataLibrary.ExecuteNonQuery(trans, CommandType.Text, queryString);
-            queryString = "Delete From UCTeleMast WHERE TeleID= " + Convert.ToInt32(customerGroupRow["RestID"].ToString());
+            queryString = "Delete From UCTeleMast WHERE TeleID= " + Convert.ToInt32(DBLibrary.IsNull(customerGroupRow["RestID"], typeof(int)));
             dataLibrary.ExecuteNonQuery(trans, CommandType.Text, queryString);
     }
     #endregion
@@ -647,6 +647,7 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
           {
             groupHeadResidentialAddrID = Convert.ToInt32(DBLibrary.IsNull(memberRows[0]["ResiAddrID"], typeof(int)));
             groupHeadOfficeAddrID = Convert.ToInt32(DBLibrary.IsNull(memberRows[0]["OffiAddrID"], typeof(int)));
+            customerCode = Convert.ToInt32(memberRows[0]["membID"]);
             query = "Select GrouCode From UCGrouMast Where GrouId=" + groupID;
             string famCode = dataLibrary.ExecuteScalar(trans, CommandType.Text, query).ToString().Replace("'", "''");
 
@@ -707,12 +708,6 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
         parameters[44] = new OleDbParameter("@membID", OleDbType.Integer);
         parameters[45] = new OleDbParameter("@MembInde", OleDbType.Integer);
        int persCode = 0;
-        // Every parameter starts as DBNull. The array is shared by all rows in the loop, so a
-        // field not assigned for a row keeps whatever value the previous row left in it.
-        foreach (IDataParameter parameter in parameters)
-        {
-          parameter.Value = DBNull.Value;
-        }
 
         spName = "spCustomerGroupDetailSave";
         query = "spCustomerGroupDetailDelete ";
@@ -721,6 +716,12 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
         {
           if (Convert.ToSByte(memberRow["RowStatus"]) != Convert.ToByte(RowStatus.Delete))
           {
+            // Every parameter starts as DBNull for each member, so a field not assigned for this
+            // row is not left with the previous member's value.
+            foreach (IDataParameter parameter in parameters)
+            {
+              parameter.Value = DBNull.Value;
+            }
             memberRowIndex = Convert.ToInt32(memberRow["MemberRowIndex"]);
 
             // Only changed contact rows (RowStatus not Normal) that belong to this member's
@@ -728,9 +729,9 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
             residentialRows = residentialContactData.Select("RowStatus <> " + Convert.ToByte(RowStatus.Normal) + " AND MemberRowIndex = " + memberRowIndex);
             officeRows = officeContactData.Select("RowStatus <> " + Convert.ToByte(RowStatus.Normal) + " AND MemberRowIndex = " + memberRowIndex);
 
-            if (Convert.ToBoolean(memberRow["IsCorp"]))
+            isCorporate = Convert.ToBoolean(memberRow["IsCorp"]);
+            if (isCorporate)
             {
-              isCorporate = true;
               // A corporate member keeps no residential address. Its own old residential address
               // is deleted unless it is the group's or the head's.
               addressID = Convert.ToInt32(DBLibrary.IsNull(memberRow["ResiAddrID"], typeof (int)));
@@ -738,11 +739,10 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
               {
                 DeleteAddress(addressID, trans);
               }
+              residentialAddressID = 0;
             }
 
-            // isCorporate is declared outside the loop and is never set back to false. Once one
-            // corporate row is seen in this call, every later row in the same call skips the
-            // residential address block and the personal fields.
+            // A corporate row skips the residential address block and the personal fields.
             if (!isCorporate)
             {
               residentialAddressID = Convert.ToInt32(DBLibrary.IsNull(memberRow["ResiAddrID"], typeof(int)));
@@ -928,9 +928,9 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
             
             query = "Select GrouCode From UCGrouMast Where GrouId=" + groupID;
             string famCode = dataLibrary.ExecuteScalar(trans, CommandType.Text, query).ToString().Replace("'", "''");
-            // The insert branch is taken only when membID is DBNull. A row that carries 0 instead
-            // is treated as existing here and only has its bridge rows updated.
-            if (memberRow["membID"] == DBNull.Value)
+            // A new member (membID DBNull or 0, the same test as above) gets its RI and bridge
+            // rows; an existing one only has its bridge rows updated.
+            if (memberRow["membID"] == DBNull.Value || Convert.ToInt32(memberRow["membID"]) == 0)
             {
                 query = "Insert into RI_UCGrouDeta(MembId) values(" + customerCode + ")";
                 dataLibrary.ExecuteNonQuery(trans, CommandType.Text, query);
@@ -1568,6 +1568,9 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
         // that bank. The member account row is then saved with that address.
         foreach (DataRow bankRow in bankDetails)
         {
+          // Each account finds its own bank and bank address.
+          bankID = 0;
+          bankAddressID = 0;
           if (Convert.ToSByte(bankRow["RowStatus"]) != Convert.ToByte(RowStatus.Delete))
           {
             #region Save Member Table

@@ -59,6 +59,12 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
                     idColumn = "SaleChanID";
                     message = "Duplicate Channel Code.";
                     break;
+                case DEMasterDetails.CustomerGroup:
+                    query = "SELECT COUNT(*) FROM UCGrouMast WHERE GrouCode = ? AND GrouID <> ?";
+                    column = "GrouCode";
+                    idColumn = "GrouID";
+                    message = "Duplicate Group Code.";
+                    break;
             }
 
             oDbParameters[0] = new OleDbParameter("@name", OleDbType.VarChar, 50);
