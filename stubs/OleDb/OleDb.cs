@@ -68,7 +68,7 @@ namespace System.Data.OleDb
 
         public int ExecuteNonQuery()
         {
-            return Run(command => command == null ? 0 : command.ExecuteNonQuery());
+            return Run(command => command.ExecuteNonQuery());
         }
 
         public object ExecuteScalar()
