@@ -233,15 +233,19 @@ namespace System.Data.OleDb
         /// <summary>
         /// Rewrites Jet SQL for SQLite: parameter names and ? placeholders become @p0, @p1...,
         /// IsNull(x) a function, true/false -1/0, TOP n a LIMIT, SELECT ... INTO a CREATE TABLE, and
-        /// a DELETE's table alias is dropped. Text inside string literals is left alone.
+        /// a DELETE's table alias is dropped. Text inside string literals is left alone. As in Jet,
+        /// text compares and sorts without regard to case: a new table's text columns and every
+        /// ORDER BY term are collated NOCASE.
         /// </summary>
         private static string Translate(string sql, string[] names)
         {
             int placeholder = 0;
+            bool table = Regex.IsMatch(sql, @"^\s*CREATE\s+TABLE\b", RegexOptions.IgnoreCase);
             string[] parts = Regex.Split(sql, Literal);
             for (int i = 0; i < parts.Length; i += 2)
             {
                 string part = Regex.Replace(parts[i], @"\?", m => "@p" + placeholder++);
+                part = table ? Regex.Replace(part, @"\b(?:TEXT|MEMO|CHAR|VARCHAR)\b(?:\s*\(\d+\))?", "$0 COLLATE NOCASE", RegexOptions.IgnoreCase) : part;
                 part = Regex.Replace(part, @"\[?(?<![.@\w])(\w+)\]?(?![\w(])", m =>
                     Array.FindIndex(names, n => n.Equals(m.Groups[1].Value, StringComparison.OrdinalIgnoreCase)) is int index and >= 0 ? "@p" + index : m.Value);
                 part = Regex.Replace(part, @"\bIsNull\s*\(", "jet_isnull(", RegexOptions.IgnoreCase);
@@ -249,6 +253,12 @@ namespace System.Data.OleDb
                 parts[i] = Regex.Replace(part, @"(?<![\[\w])false(?![\]\w])", "0", RegexOptions.IgnoreCase);
             }
             sql = string.Join("", parts).Trim().TrimEnd(';');
+            Match order = Regex.Match(sql, @"\bORDER\s+BY\s+(.+)$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+            if (order.Success)
+            {
+                sql = sql.Substring(0, order.Groups[1].Index) + string.Join(", ", Regex.Split(order.Groups[1].Value, @",(?![^(]*\))").Select(term =>
+                    Regex.Replace(term.Trim(), @"^(.+?)(\s+(?:ASC|DESC))?$", "$1 COLLATE NOCASE$2", RegexOptions.IgnoreCase | RegexOptions.Singleline)));
+            }
             Match top = Regex.Match(sql, @"^SELECT\s+TOP\s+(\d+)\s", RegexOptions.IgnoreCase);
             if (top.Success)
             {

@@ -43,12 +43,12 @@ namespace AccessDAL.Tests
         [Fact]
         public void ListsKeysSortedByTheNamedColumn()
         {
-            int west = SaveArea("West");
-            int east = SaveArea("East");
-            int north = SaveArea("North");
+            int baner = SaveArea("Baner");
+            int aundh = SaveArea("aundh");
+            int alpha = SaveArea("Alpha");
 
-            Assert.Equal(new[] { east, north, west }, areaMaster.GetMasterKeyData("AreaName").Rows.Cast<DataRow>().Select(r => (int)r["AreaID"]));
-            Assert.Equal(new[] { west, east, north }, areaMaster.GetMasterKeyData(" ").Rows.Cast<DataRow>().Select(r => (int)r["AreaID"]));
+            Assert.Equal(new[] { alpha, aundh, baner }, areaMaster.GetMasterKeyData("AreaName").Rows.Cast<DataRow>().Select(r => (int)r["AreaID"]));
+            Assert.Equal(new[] { baner, aundh, alpha }, areaMaster.GetMasterKeyData(" ").Rows.Cast<DataRow>().Select(r => (int)r["AreaID"]));
         }
 
         [Fact]
@@ -108,7 +108,7 @@ namespace AccessDAL.Tests
             Assert.True(areaMaster.ValidateMasterDetail(areaMaster.GetMasterRow(areaID)));
 
             DataRow second = areaMaster.GetMasterRow(0);
-            second["AreaName"] = "Riverside";
+            second["AreaName"] = "riverside";
             AppException error = Assert.Throws<AppException>(() => areaMaster.ValidateMasterDetail(second));
             Assert.Equal("0~1~AreaName~Duplicate Area Name.", Assert.Single(error.Errors.Filter(ErrorTypes.DatabaseConstraintErrors)));
         }
