@@ -325,9 +325,9 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
             Convert.ToInt32(offAddressParameters[9].Value) == 0)
         {
             DeleteAddress(offAddressID, trans);
-            queryString = "Delete From UCAddrTeleMapp WHERE TeleID= " + Convert.ToInt32(customerGroupRow["OfftID"].ToString());
+            queryString = "Delete From UCAddrTeleMapp WHERE TeleID= " + Convert.ToInt32(DBLibrary.IsNull(customerGroupRow["OfftID"], typeof(int)));
             dataLibrary.ExecuteNonQuery(trans, CommandType.Text, queryString);
-            queryString = "Delete From UCTeleMast WHERE TeleID= " + Convert.ToInt32(customerGroupRow["OfftID"].ToString());
+            queryString = "Delete From UCTeleMast WHERE TeleID= " + Convert.ToInt32(DBLibrary.IsNull(customerGroupRow["OfftID"], typeof(int)));
             dataLibrary.ExecuteNonQuery(trans, CommandType.Text, queryString);
 
             offAddressID = 0;
@@ -475,9 +475,9 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
     }
     else
     {
-            queryString = "Delete From UCAddrTeleMapp WHERE TeleID= " + Convert.ToInt32(customerGroupRow["FaxID"].ToString());
+            queryString = "Delete From UCAddrTeleMapp WHERE TeleID= " + Convert.ToInt32(DBLibrary.IsNull(customerGroupRow["FaxID"], typeof(int)));
             dataLibrary.ExecuteNonQuery(trans, CommandType.Text, queryString);
-            queryString = "Delete From UCTeleMast WHERE TeleID= " + Convert.ToInt32(customerGroupRow["FaxID"].ToString());
+            queryString = "Delete From UCTeleMast WHERE TeleID= " + Convert.ToInt32(DBLibrary.IsNull(customerGroupRow["FaxID"], typeof(int)));
             dataLibrary.ExecuteNonQuery(trans, CommandType.Text, queryString);
     }
     #endregion
@@ -537,9 +537,9 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
     }
     else
     {
-            queryString = "Delete From UCAddrTeleMapp WHERE TeleID= " + Convert.ToInt32(customerGroupRow["OfftID"].ToString());
+            queryString = "Delete From UCAddrTeleMapp WHERE TeleID= " + Convert.ToInt32(DBLibrary.IsNull(customerGroupRow["OfftID"], typeof(int)));
             dataLibrary.ExecuteNonQuery(trans, CommandType.Text, queryString);
-            queryString = "Delete From UCTeleMast WHERE TeleID= " + Convert.ToInt32(customerGroupRow["OfftID"].ToString());
+            queryString = "Delete From UCTeleMast WHERE TeleID= " + Convert.ToInt32(DBLibrary.IsNull(customerGroupRow["OfftID"], typeof(int)));
             dataLibrary.ExecuteNonQuery(trans, CommandType.Text, queryString);
     }
     #endregion

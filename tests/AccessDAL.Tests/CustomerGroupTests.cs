@@ -74,7 +74,7 @@ namespace AccessDAL.Tests
             return detail;
         }
 
-        private DataRow NewGroup(string code, string residenceNumber)
+        private DataRow NewGroup(string code, string residenceNumber, bool withFaxAndOffice = true)
         {
             DataRow group = groupMaster.GetMasterRow(0);
             group["GrouCode"] = code;
@@ -82,8 +82,11 @@ namespace AccessDAL.Tests
             group["IsCorp"] = false;
             group["CommAddrID"] = 0;
             group["ModiBy"] = 7;
-            group["FaxNo"] = "25550";
-            group["OffiNo"] = "26660";
+            if (withFaxAndOffice)
+            {
+                group["FaxNo"] = "25550";
+                group["OffiNo"] = "26660";
+            }
             group["ResiNo"] = residenceNumber;
             group["RAddr1"] = "Rao Villa";
             group["RCity"] = "Pune";
@@ -92,16 +95,16 @@ namespace AccessDAL.Tests
             return group;
         }
 
-        private int SaveGroup(string code, string residenceNumber, Action<DataSet> addMembers)
+        private int SaveGroup(string code, string residenceNumber, Action<DataSet> addMembers, bool withFaxAndOffice = true)
         {
-            DataRow group = NewGroup(code, residenceNumber);
+            DataRow group = NewGroup(code, residenceNumber, withFaxAndOffice);
             DataSet detail = WithAddresses(groupMaster.GetDetailData(0), group);
             addMembers(detail);
             Assert.True(groupMaster.SaveMasterDetail(group, detail));
             return Convert.ToInt32(Database.Scalar(dataLib, "SELECT MAX(GrouID) FROM UCGrouMast"));
         }
 
-        private int SaveFamily(string code, string residenceNumber = "")
+        private int SaveFamily(string code, string residenceNumber = "", bool withFaxAndOffice = true)
         {
             return SaveGroup(code, residenceNumber, detail =>
             {
@@ -109,7 +112,7 @@ namespace AccessDAL.Tests
                 AddAccount(detail, -1, "Beta Bank", "Aundh");
                 AddMember(detail, -2, "Ravi", false, checkOffAddr: 2);
                 AddMember(detail, -3, "Meera", false);
-            });
+            }, withFaxAndOffice);
         }
 
         private DataRow[] Members(int groupID)
@@ -159,12 +162,13 @@ namespace AccessDAL.Tests
         [Fact]
         public void SavesANewGroupThenAnEditedOne()
         {
-            int groupID = SaveFamily("F001");
+            int groupID = SaveFamily("F001", withFaxAndOffice: false);
             Assert.Equal(1, Database.Scalar(dataLib, "SELECT COUNT(*) FROM (UCBankBranMapp M INNER JOIN UCBankMast B ON M.BankID = B.BankID) INNER JOIN UCBranMast R ON M.BranID = R.BranID WHERE B.BankName = 'Beta Bank' AND R.BranName = 'Aundh'"));
             Assert.Equal(2, Count("UCBankMast"));
 
             DataRow group = groupMaster.GetMasterRow(groupID);
             Assert.Equal(DBNull.Value, group["RestID"]);
+            Assert.Equal(new object[] { "", "" }, new[] { "FaxNo", "OffiNo" }.Select(c => group[c]));
             group["GrouCode"] = "F002";
             DataSet detail = WithAddresses(groupMaster.GetDetailData(groupID), group);
             DataRow[] members = detail.Tables["GroupMembers"].Rows.Cast<DataRow>().ToArray();
