@@ -59,6 +59,7 @@ namespace System.Data.OleDb
     public class OleDbCommand
     {
         private const string Literal = @"('(?:[^']|'')*')";
+        private const string ListComma = @",(?![^(]*\))";
 
         public OleDbConnection Connection { get; set; }
         public string CommandText { get; set; } = "";
@@ -173,7 +174,7 @@ namespace System.Data.OleDb
             Match create = Regex.Match(text, @"^CREATE\s+PROC(?:EDURE)?\s+(\w+)\s*(?:\(((?:[^()]|\([^()]*\))*)\))?\s*AS\s+(.+)$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
             if (create.Success)
             {
-                string names = string.Join(",", Regex.Split(create.Groups[2].Value, @",(?![^(]*\))").Where(p => p.Trim() != "").Select(p => p.Trim().Split(' ')[0].Trim('[', ']')));
+                string names = string.Join(",", Regex.Split(create.Groups[2].Value, ListComma).Where(p => p.Trim() != "").Select(p => p.Trim().Split(' ')[0].Trim('[', ']')));
                 return Command("INSERT OR REPLACE INTO JetProcedures VALUES (@p0, @p1, @p2)", new List<object> { create.Groups[1].Value, names, create.Groups[3].Value.Trim() });
             }
             if (CommandType == CommandType.StoredProcedure)
@@ -256,7 +257,7 @@ namespace System.Data.OleDb
             Match order = Regex.Match(sql, @"\bORDER\s+BY\s+(.+)$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
             if (order.Success)
             {
-                sql = sql.Substring(0, order.Groups[1].Index) + string.Join(", ", Regex.Split(order.Groups[1].Value, @",(?![^(]*\))").Select(term =>
+                sql = sql.Substring(0, order.Groups[1].Index) + string.Join(", ", Regex.Split(order.Groups[1].Value, ListComma).Select(term =>
                     Regex.Replace(term.Trim(), @"^(.+?)(\s+(?:ASC|DESC))?$", "$1 COLLATE NOCASE$2", RegexOptions.IgnoreCase | RegexOptions.Singleline)));
             }
             Match top = Regex.Match(sql, @"^SELECT\s+TOP\s+(\d+)\s", RegexOptions.IgnoreCase);
