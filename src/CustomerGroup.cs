@@ -2,6 +2,7 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
 {
   #region NameSpaces
   using System;
+  using System.Collections.Generic;
   using System.IO;
   using System.Data;
   using System.Data.OleDb;
@@ -1784,6 +1785,7 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
       int groupID = 0;
       int memberID = 0;
       string documentPath = "";
+      List<string> documentPaths = new List<string>();
       bool errorFlag = false;
       string strFamilyCode = "";
       try
@@ -1805,12 +1807,9 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
           memberID = Convert.ToInt32(parameters.Item(parameterIndex).Value);
           query = "EXECUTE spMemberDocumentsGet " + memberID;
           documentPath = Convert.ToString(DBLibrary.IsNull(dataLibrary.ExecuteScalar(idbTransaction, CommandType.Text, query), typeof(string)));
-          // The member's document file is deleted from disk straight away. A later rollback does
-          // not restore it.
-          if (File.Exists(documentPath))
-          {
-            File.Delete(documentPath);
-          }
+          // The member's document file is deleted from disk only after the commit, so that a
+          // rollback leaves it in place.
+          documentPaths.Add(documentPath);
           query = "Select D.GrouID,M.GrouCode FROM UCGrouDeta D INNER JOIN  UCGrouMast M ON D.GrouID = M.GrouID WHERE D.MembID = " + memberID;
           dataTable = dataLibrary.GetDataTable(idbTransaction, query);
           if (dataTable.Rows.Count > 0)
@@ -1875,6 +1874,13 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
         }
       }
 
+      foreach (string committedPath in documentPaths)
+      {
+        if (File.Exists(committedPath))
+        {
+          File.Delete(committedPath);
+        }
+      }
       return status;
     }
     #endregion

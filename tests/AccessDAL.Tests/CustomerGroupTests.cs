@@ -193,15 +193,27 @@ namespace AccessDAL.Tests
         {
             int groupID = SaveFamily("F001", "24440");
             int kept = SaveGroup("K001", "", detail => AddMember(detail, -1, "Kiran", true));
-            DBParameters parameters = new DBParameters();
-            parameters.Add("GroupID", groupID);
-            parameters.Add("ModiBy", 9);
-            foreach (DataRow member in Members(groupID))
+            DBParameters DeleteParameters()
             {
-                parameters.Add("MemberID", member["MembID"]);
+                DBParameters parameters = new DBParameters();
+                parameters.Add("GroupID", groupID);
+                parameters.Add("ModiBy", 9);
+                foreach (DataRow member in Members(groupID))
+                {
+                    parameters.Add("MemberID", member["MembID"]);
+                }
+                return parameters;
             }
+            string document = System.IO.Path.GetTempFileName();
+            dataLib.ExecuteNonQuery(CommandType.Text, "INSERT INTO UCMembDocu (MembID, DocuPath) VALUES (" + Members(groupID)[0]["MembID"] + ", '" + document + "')");
+            DBParameters withUnsavedMember = DeleteParameters();
+            withUnsavedMember.Add("MemberID", DBNull.Value);
+            Assert.Throws<InvalidCastException>(() => groupMaster.DeleteMasterDetail(withUnsavedMember));
+            Assert.Equal(3, Members(groupID).Length);
+            Assert.True(System.IO.File.Exists(document));
 
-            Assert.True(groupMaster.DeleteMasterDetail(parameters));
+            Assert.True(groupMaster.DeleteMasterDetail(DeleteParameters()));
+            Assert.False(System.IO.File.Exists(document));
 
             Assert.Equal(new[] { kept }, groupMaster.GetMasterKeyData("").Rows.Cast<DataRow>().Select(r => (int)r["GrouID"]));
             Assert.Equal(new object[] { 1, 1, 1, 1, 1, 1, 1, 1, 1 },
