@@ -1619,7 +1619,7 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
             #endregion
 
             #region Bank Detail Save
-            if (bankRow["bankName"] != DBNull.Value || bankRow["bankName"].ToString() != "")
+            if (bankRow["bankName"] != DBNull.Value && bankRow["bankName"].ToString() != "")
             {
 
               query = "SELECT BankID FROM UCBankMast WHERE BankName ='" + bankRow["bankName"].ToString().Trim().Replace("'", "''") + "'";
@@ -1697,7 +1697,7 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
             }
             else
             {
-              bankAddressID = Convert.ToInt32(bankRow["BankAddrID"]);
+              bankAddressID = Convert.ToInt32(DBLibrary.IsNull(bankRow["BankAddrID"], typeof(int)));
             }
             #endregion
 

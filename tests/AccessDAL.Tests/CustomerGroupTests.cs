@@ -176,6 +176,7 @@ namespace AccessDAL.Tests
             members[1]["RowStatus"] = (int)RowStatus.Modified;
             members[2]["RowStatus"] = (int)RowStatus.Deleted;
             AddMember(detail, -4, "Kiran", false);
+            AddAccount(detail, -4, "Alpha Bank", "Camp");
             Assert.True(groupMaster.SaveMasterDetail(group, detail));
 
             Assert.Equal("F002", groupMaster.GetMasterRow(groupID)["GrouCode"]);
@@ -186,6 +187,7 @@ namespace AccessDAL.Tests
             Assert.Equal("F002", Database.Scalar(dataLib, "SELECT FamilyCode FROM UCGrouMastBrid"));
             Assert.Equal(3, Count("UCFestMembMapp"));
             Assert.Equal(3, Count("UCTextInfo"));
+            Assert.Equal(5, Database.Scalar(dataLib, "SELECT COUNT(*) FROM (SELECT DISTINCT BankAddrID FROM UCMembBankAcco)"));
         }
 
         [Fact]
