@@ -751,7 +751,7 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
               // group head's. Any other value gives the member an address of their own. In the
               // first two cases, the member's previous address is deleted only if it belongs to
               // the member alone and not to the group or the head.
-              if (Convert.ToInt32(memberRow["CheckResAddr"]) == 0)
+              if (Convert.ToInt32(memberRow["CheckResAddr"]) == GROUP)
               {
                 if (residentialAddressID != 0 && (residentialAddressID != groupHeadResidentialAddrID && residentialAddressID != residentialAddrID))
                 {
@@ -759,7 +759,7 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
                 }
                 memberRow["ResiAddrID"] = residentialAddressID = residentialAddrID;
               }
-              else if (Convert.ToInt32(memberRow["CheckResAddr"]) == 1)
+              else if (Convert.ToInt32(memberRow["CheckResAddr"]) == GROUP_HEAD)
               {
                 if (residentialAddressID != 0 && (residentialAddressID != groupHeadResidentialAddrID && residentialAddressID != residentialAddrID))
                 {
@@ -796,7 +796,7 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
             offiAddressID = Convert.ToInt32(DBLibrary.IsNull(memberRow["OffiAddrID"], typeof(int)));
             // These are the same three options as the residential block, applied to the office
             // address. This block also runs for corporate rows.
-            if (Convert.ToInt32(memberRow["CheckOffAddr"]) == 0)
+            if (Convert.ToInt32(memberRow["CheckOffAddr"]) == GROUP)
             {
               if (offiAddressID != 0 && (offiAddressID != groupHeadOfficeAddrID && offiAddressID != officeAddrID))
               {
@@ -804,7 +804,7 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
               }
               memberRow ["OffiAddrID"] = offiAddressID = officeAddrID;
             }
-            else if (Convert.ToInt32(memberRow["CheckOffAddr"]) == 1)
+            else if (Convert.ToInt32(memberRow["CheckOffAddr"]) == GROUP_HEAD)
             {
               if (offiAddressID != 0 && (offiAddressID != groupHeadOfficeAddrID && offiAddressID != officeAddrID))
               {
@@ -1796,9 +1796,9 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
 
         idbTransaction = idbConnection.BeginTransaction();
 
-        // The loop starts at index 1 (GROUP_HEAD). Items with other names, including the user
-        // item, are skipped by the name test.
-        for (int parameterIndex = GROUP_HEAD; parameterIndex < parameters.Count; parameterIndex++)
+        // The loop starts at index 1. Items with other names, including the user item, are
+        // skipped by the name test.
+        for (int parameterIndex = 1; parameterIndex < parameters.Count; parameterIndex++)
         {
           if (parameters.Item(parameterIndex).Name.ToString() != "MemberID")
           {
