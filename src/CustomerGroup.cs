@@ -172,8 +172,8 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
       string errorString = "";
 
       int elementIndex = 0;
-      int numericValue = 0;
-      string errorMessage = "";
+      int errorType = 0;
+      string errorField = "";
 
       string queryString = "";
       string groupCode = "";
@@ -374,11 +374,11 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
         if (dataTable.Rows.Count > 0)
         {
           elementIndex = 0;
-          numericValue = 1;
-          errorMessage = "GroupCode";
+          errorType = (int)ErrorTypes.DatabaseConstraintErrors;
+          errorField = "GroupCode";
           // The error entry has the form "0~1~GroupCode~Duplicate Group Code.", with fields
           // separated by "~".
-          errorString += elementIndex + "~" + numericValue + "~" + errorMessage + "~" + "Duplicate Group Code.";
+          errorString += elementIndex + "~" + errorType + "~" + errorField + "~" + "Duplicate Group Code.";
         }
 
         if ((errorString != ""))
@@ -468,7 +468,7 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
             dr["ServProvId"] = null;
             dr["Remarks"] = null;
             dr["TeleID"] = customerGroupRow["FaxID"];
-            dr["RowStatus"] = 0;
+            dr["RowStatus"] = Convert.ToByte(RowStatus.Normal);
             dtPhone.Rows.Add(dr);
             //Save Office Fax
             SaveTelephone(dtPhone.Select("TeleNo <> ''"), false, offAddressID, trans);
@@ -500,7 +500,7 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
             dr["ServProvId"] = null;
             dr["Remarks"] = null;
             dr["TeleID"] = customerGroupRow["RestID"];
-            dr["RowStatus"] = 0;
+            dr["RowStatus"] = Convert.ToByte(RowStatus.Normal);
             dtPhone.Rows.Add(dr);
             //Save Residential Landline
             SaveTelephone(dtPhone.Select("TeleNo <> ''"), true, resAddressID, trans);
@@ -530,7 +530,7 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
             dr["ServProvId"] = null;
             dr["Remarks"] = null;
             dr["TeleID"] = customerGroupRow["OfftID"];
-            dr["RowStatus"] = 0;
+            dr["RowStatus"] = Convert.ToByte(RowStatus.Normal);
             dtPhone.Rows.Add(dr);
             //Save Office Landline
             SaveTelephone(dtPhone.Select("TeleNo <> ''"), false, offAddressID, trans);
