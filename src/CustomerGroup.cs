@@ -103,7 +103,6 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
       try
       {
         dataSet = new DataSet();
-        dataTable = new DataTable();
 
         // A null group ID becomes 0. The six tables are named to match what SaveGroupMember reads
         // back.
@@ -198,9 +197,6 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
 
         trans = connection.BeginTransaction();
 
-        resAddrData = new DataTable();
-        offAddrData = new DataTable();
-
         // Only the first row of each address table is used.
         resAddrData = groupMembersData.Tables["Resiaddress"];
         offAddrData = groupMembersData.Tables["Offiaddress"];
@@ -282,7 +278,7 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
                 resAddressID = Convert.ToInt32(customerGroupRow["ResiAddrID"]);
             }
 
-            resAddressParameters[10].Value = Convert.ToInt64(resAddressID);
+            resAddressParameters[10].Value = resAddressID;
             dataLibrary.ExecuteNonQuery(trans, CommandType.StoredProcedure, spName, resAddressParameters);
         }
         offAddressID = Convert.ToInt32(DBLibrary.IsNull(customerGroupRow["OffiAddrID"], typeof(int)));
@@ -348,7 +344,7 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
                 offAddressID = Convert.ToInt32(customerGroupRow["OffiAddrID"]);
             }
 
-            offAddressParameters[10].Value = Convert.ToInt64(offAddressID);
+            offAddressParameters[10].Value = offAddressID;
             dataLibrary.ExecuteNonQuery(trans, CommandType.StoredProcedure, spName, offAddressParameters);
         }
 
@@ -1114,7 +1110,7 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
         {
           spName = "spAddressSave";
           addressID = GetNewID(trans, "UCAddrMast", "AddrID");
-          parameters[10].Value = Convert.ToInt64(addressID);
+          parameters[10].Value = addressID;
         }
         else
         {
@@ -1800,7 +1796,7 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
         // skipped by the name test.
         for (int parameterIndex = 1; parameterIndex < parameters.Count; parameterIndex++)
         {
-          if (parameters.Item(parameterIndex).Name.ToString() != "MemberID")
+          if (parameters.Item(parameterIndex).Name != "MemberID")
           {
             continue;
           }
@@ -2124,10 +2120,10 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
                 " C.PinCode AS OPinCode, " +
                 " C.SubAreaID AS OSubAreaID, " +
                 " " + faxID.ToString() + " AS FaxID, " +
-                " '" + fax.ToString() + "' AS FaxNo ," +
+                " '" + fax + "' AS FaxNo ," +
                 "F.TeleID AS RestID ,F.TeleNo AS ResiNo, " +
                 " " + officeID.ToString() + " AS OfftID, " +
-                " '" + office.ToString() + "' AS OffiNo ,0 as IsDemo,0 as DemoOverflow " +
+                " '" + office + "' AS OffiNo ,0 as IsDemo,0 as DemoOverflow " +
                 " FROM (((UCGrouMast A " +
                 " LEFT OUTER JOIN UCAddrMast B ON " +
                 " A.ResiAddrID=B.AddrID) " +
