@@ -29,11 +29,11 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
         internal DataTable GetMasterKeyData(string orderByColumn)
         {
             DataTable DetailsTable = null;
-            string SqryCustKeyRows = "";
+            string orderByParam = "";
             try
             {
-                SqryCustKeyRows = "'" + (orderByColumn.Trim() != "" ? orderByColumn.Replace("'", "''") : "") + "'";
-                DetailsTable = dataLibrary.GetDataTable("EXECUTE spAreaGetKeyRows " + SqryCustKeyRows);
+                orderByParam = "'" + (orderByColumn.Trim() != "" ? orderByColumn.Replace("'", "''") : "") + "'";
+                DetailsTable = dataLibrary.GetDataTable("EXECUTE spAreaGetKeyRows " + orderByParam);
             }
             catch (OleDbException)
             {
@@ -75,13 +75,13 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
         internal DataSet GetDetailData(object areaID)
         {
             DataTable DetailsTable = null;
-            DataSet CrDbData = null;
+            DataSet subAreaData = null;
             try
             {
-                CrDbData = new DataSet();
+                subAreaData = new DataSet();
                 DetailsTable = dataLibrary.GetDataTable("EXECUTE spSubAreaRows " + Convert.ToInt32(areaID));
                 DetailsTable.TableName = "subAreaTable";
-                CrDbData.Tables.Add(DetailsTable);
+                subAreaData.Tables.Add(DetailsTable);
             }
             catch (OleDbException)
             {
@@ -91,7 +91,7 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
             {
                 throw;
             }
-            return CrDbData;
+            return subAreaData;
         }
 
         /// <summary>
