@@ -30,12 +30,12 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
         internal DataTable GetMasterKeyData(string orderByColumn)
         {
             DataTable DetailsTable = null;
-            string query = "";
+            string orderByParam = "";
 
             try
             {
-                query = "'" + (orderByColumn.Trim() != "" ? orderByColumn.Replace("'", "''") : "") + "'";
-                DetailsTable = dataLibrary.GetDataTable("EXECUTE spBankMasterGetKeyRows " + query);
+                orderByParam = "'" + (orderByColumn.Trim() != "" ? orderByColumn.Replace("'", "''") : "") + "'";
+                DetailsTable = dataLibrary.GetDataTable("EXECUTE spBankMasterGetKeyRows " + orderByParam);
             }
             catch (SqlException)
             {
