@@ -23,7 +23,7 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
 		internal DataTable GetMasterKeyData(string orderByColumn)
 		{
 			DataTable keyFieldTable = null;
-			string tableName = "";
+			string orderByParam = "";
 
 			try
 			{
@@ -31,10 +31,10 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
 				// quotes are doubled so the literal stays closed. For example, Name becomes
 				// '[Name]' and a blank value becomes ''. A null orderByColumn throws at Trim
 				// before any query runs.
-				tableName = "'"+(orderByColumn.Trim() !="" ? ("[" + orderByColumn.Replace("'", "''") + "]") : "")+"'";
+				orderByParam = "'"+(orderByColumn.Trim() !="" ? ("[" + orderByColumn.Replace("'", "''") + "]") : "")+"'";
 				// The sort argument is joined into the EXECUTE text instead of being passed as a
 				// parameter, so the quoting above is the only escaping it gets.
-				keyFieldTable = dataLibrary.GetDataTable("EXECUTE spOrganizationBranchGetKeyRows "+ tableName);
+				keyFieldTable = dataLibrary.GetDataTable("EXECUTE spOrganizationBranchGetKeyRows "+ orderByParam);
 			}
 			catch(OleDbException)
 			{
@@ -805,15 +805,15 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
         private void OrganizationBranchTransfer(int oldBranchID, IDbTransaction trans)
         {
             string funcName = "";
-            int systReco = 0;
+            int systemBranchID = 0;
             try
             {
                 funcName = " SELECT TOP 1 BranID FROM UCOrgaBranMapp WHERE SystReco = true ";
                 // When no branch has SystReco set, ExecuteScalar returns null and the cast throws.
                 // The whole delete then rolls back.
-                systReco = (int)dataLibrary.ExecuteScalar(trans, CommandType.Text, funcName);
+                systemBranchID = (int)dataLibrary.ExecuteScalar(trans, CommandType.Text, funcName);
 
-                funcName = " UPDATE UCSaleChanMast SET BranID = " + systReco + " WHERE BranID = " + oldBranchID;
+                funcName = " UPDATE UCSaleChanMast SET BranID = " + systemBranchID + " WHERE BranID = " + oldBranchID;
                 dataLibrary.ExecuteNonQuery(trans, CommandType.Text, funcName);
 
             }

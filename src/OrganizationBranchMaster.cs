@@ -116,14 +116,12 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
             }
         }
 
-        public bool DeleteMasterDetail(object organizationBranchID)
+        public bool DeleteMasterDetail(object deleteParameters)
         {
             try
             {
                 OrganizationBranch organizationBranchData = new OrganizationBranch(this.dataLibrary);
-                // organizationBranchID is passed straight on, so despite its name it must be the
-                // DBParameters set that DeleteMasterDetail expects.
-                return organizationBranchData.DeleteMasterDetail(organizationBranchID);
+                return organizationBranchData.DeleteMasterDetail(deleteParameters);
             }
             catch (Exception.Exception exHan)
             {
