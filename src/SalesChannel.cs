@@ -72,7 +72,7 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
         internal DataRow GetMasterRow(Object salesChannelID)
         {
             DataTable table = null;
-            DataRow newSalesChannels = null;
+            DataRow salesChannelRow = null;
 
             try
             {
@@ -80,7 +80,7 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
                 // reaches the command. A value that cannot be converted throws here.
                 table = this.dataLibrary.GetDataTable("EXECUTE spSalesChannelRow " + Convert.ToInt32(salesChannelID));
 
-                newSalesChannels = table.Rows.Count >= 1 ? table.Rows[0] : table.NewRow();
+                salesChannelRow = table.Rows.Count >= 1 ? table.Rows[0] : table.NewRow();
             }
             catch (OleDbException)
             {
@@ -91,7 +91,7 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
                 throw;
             }
 
-            return newSalesChannels;
+            return salesChannelRow;
         }
 
 
@@ -264,7 +264,7 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
             try
             {
                 parameters = new IDbDataParameter[25];
-                ErrorCollection ae = new ErrorCollection();
+                ErrorCollection validationErrors = new ErrorCollection();
 
                 if (salesChannelRow["SaleChanID"] == System.DBNull.Value || Convert.ToInt32(salesChannelRow["SaleChanID"]) == 0)
                 {
@@ -341,14 +341,14 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
 
                 if (validationMessage != "")
                 {
-                    ae.Add(validationMessage);
+                    validationErrors.Add(validationMessage);
                 }
 
                 // Validation messages are raised as the application's own exception type. Other
                 // errors go up as they are.
-                if (ae.Filter(ErrorTypes.Validation).Count > 0)
+                if (validationErrors.Filter(ErrorTypes.Validation).Count > 0)
                 {
-                    throw new Exceptions.Exception(ae);
+                    throw new Exceptions.Exception(validationErrors);
                 }
 
             }
