@@ -1326,8 +1326,8 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
     {
       
       IDbDataParameter[] parameters = null;
+      string spName = "";
       string query = "";
-      string spName = "spAdditionalInfoDelete";
       int textID = 0;
       try
       {
@@ -1348,16 +1348,16 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
 
               if (dr["TextID"] == DBNull.Value || Convert.ToInt32(dr["TextID"]) == 0)
               {
-                query = "spAdditionalInfoSave";
+                spName = "spAdditionalInfoSave";
                 textID = GetNewID(trans, "UCTextInfo", "TextID");
               }
               else
               {
-                query = "spAdditionalInfoUpdate";
+                spName = "spAdditionalInfoUpdate";
                 textID = Convert.ToInt32(dr["TextID"]);
               }
               parameters[1].Value = textID;
-              dataLibrary.ExecuteNonQuery(trans, CommandType.StoredProcedure, query, parameters);
+              dataLibrary.ExecuteNonQuery(trans, CommandType.StoredProcedure, spName, parameters);
 
               // Only new notes get a member mapping. Updated notes keep their existing mapping.
               if (dr["TextID"] == DBNull.Value || Convert.ToInt32(dr["TextID"]) == 0)
@@ -1369,21 +1369,21 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
             {
               if (Convert.ToString(dr["TextID"]) != null && Convert.ToString(dr["TextID"]) != "")
               {
-                spName = "DELETE FROM UCGrouDetaTextInfoMapp WHERE TextID = " + Convert.ToInt32(dr["TextID"]);
-                dataLibrary.ExecuteNonQuery(trans, CommandType.Text, spName);
+                query = "DELETE FROM UCGrouDetaTextInfoMapp WHERE TextID = " + Convert.ToInt32(dr["TextID"]);
+                dataLibrary.ExecuteNonQuery(trans, CommandType.Text, query);
 
-                spName = "DELETE FROM UCTextInfo WHERE TextID = " + Convert.ToInt32(dr["TextID"]);
-                dataLibrary.ExecuteNonQuery(trans, CommandType.Text, spName);
+                query = "DELETE FROM UCTextInfo WHERE TextID = " + Convert.ToInt32(dr["TextID"]);
+                dataLibrary.ExecuteNonQuery(trans, CommandType.Text, query);
               }
             }
           }
           else if (Convert.ToString(dr["Remarks"]) == "" && (Convert.ToString(dr["TextID"]) != null && Convert.ToString(dr["TextID"]) != ""))
           {
-            spName = "DELETE FROM UCGrouDetaTextInfoMapp WHERE TextID = " + Convert.ToInt32(dr["TextID"]);
-            dataLibrary.ExecuteNonQuery(trans, CommandType.Text, spName);
+            query = "DELETE FROM UCGrouDetaTextInfoMapp WHERE TextID = " + Convert.ToInt32(dr["TextID"]);
+            dataLibrary.ExecuteNonQuery(trans, CommandType.Text, query);
 
-            spName = "DELETE FROM UCTextInfo WHERE TextID = " + Convert.ToInt32(dr["TextID"]);
-            dataLibrary.ExecuteNonQuery(trans, CommandType.Text, spName);
+            query = "DELETE FROM UCTextInfo WHERE TextID = " + Convert.ToInt32(dr["TextID"]);
+            dataLibrary.ExecuteNonQuery(trans, CommandType.Text, query);
           }
         }
       }
