@@ -746,45 +746,45 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
             try
             {
                 //DELETING FROM UCContPersTeleMapp and UCTeleMast
-                string funcName = "";
+                string query = "";
 
                 //CREATING TEMPORARY TABLE
-                funcName = "Select  A.ContPersID, A.TeleID INTO UCContPersTeleMappTemp FROM (UCContPersTeleMapp A INNER JOIN UCBranContPersMapp B ON A.ContPersID = B.ContPersID) INNER JOIN UCTeleMast C ON A.TeleID = C.TeleID WHERE B.BranID = " + branchID;
-                dataLibrary.ExecuteNonQuery(trans, CommandType.Text, funcName);
+                query = "Select  A.ContPersID, A.TeleID INTO UCContPersTeleMappTemp FROM (UCContPersTeleMapp A INNER JOIN UCBranContPersMapp B ON A.ContPersID = B.ContPersID) INNER JOIN UCTeleMast C ON A.TeleID = C.TeleID WHERE B.BranID = " + branchID;
+                dataLibrary.ExecuteNonQuery(trans, CommandType.Text, query);
 
                 //Delete From UCContPersTeleMapp
-                funcName = "DELETE FROM UCContPersTeleMapp  Where ContPersID In (Select ContPersID from UCBranContPersMapp Where BranID = " + branchID + ")";
-                dataLibrary.ExecuteNonQuery(trans, CommandType.Text, funcName);
+                query = "DELETE FROM UCContPersTeleMapp  Where ContPersID In (Select ContPersID from UCBranContPersMapp Where BranID = " + branchID + ")";
+                dataLibrary.ExecuteNonQuery(trans, CommandType.Text, query);
                 
                 //Delete From UCTeleMast
-                funcName = "DELETE FROM UCTeleMast  Where TeleID In (Select TeleID from UCContPersTeleMappTemp)";
-                dataLibrary.ExecuteNonQuery(trans, CommandType.Text, funcName);
+                query = "DELETE FROM UCTeleMast  Where TeleID In (Select TeleID from UCContPersTeleMappTemp)";
+                dataLibrary.ExecuteNonQuery(trans, CommandType.Text, query);
 
-                funcName = "Drop Table UCContPersTeleMappTemp ";
-                dataLibrary.ExecuteNonQuery(trans, CommandType.Text, funcName);
+                query = "Drop Table UCContPersTeleMappTemp ";
+                dataLibrary.ExecuteNonQuery(trans, CommandType.Text, query);
 
                 //DELETING FROM UCBranContPersMapp and UCContPersMast 
-                funcName = "Select  A.ContPersID, A.BranID INTO UCBranContPersMappTemp FROM UCBranContPersMapp A WHERE A.BranID = " + branchID;
-                dataLibrary.ExecuteNonQuery(trans, CommandType.Text, funcName);
+                query = "Select  A.ContPersID, A.BranID INTO UCBranContPersMappTemp FROM UCBranContPersMapp A WHERE A.BranID = " + branchID;
+                dataLibrary.ExecuteNonQuery(trans, CommandType.Text, query);
 
-                funcName = "DELETE FROM UCBranContPersMapp	WHERE BranID = " + branchID;
-                dataLibrary.ExecuteNonQuery(trans, CommandType.Text, funcName);
+                query = "DELETE FROM UCBranContPersMapp	WHERE BranID = " + branchID;
+                dataLibrary.ExecuteNonQuery(trans, CommandType.Text, query);
 
-                funcName = "DELETE FROM UCContPersMast  Where ContPersID In (Select ContPersID from UCBranContPersMappTemp WHERE BranID = " + branchID + ")";
-                dataLibrary.ExecuteNonQuery(trans, CommandType.Text, funcName);
+                query = "DELETE FROM UCContPersMast  Where ContPersID In (Select ContPersID from UCBranContPersMappTemp WHERE BranID = " + branchID + ")";
+                dataLibrary.ExecuteNonQuery(trans, CommandType.Text, query);
 
-                funcName = "Drop Table UCBranContPersMappTemp ";
-                dataLibrary.ExecuteNonQuery(trans, CommandType.Text, funcName);
+                query = "Drop Table UCBranContPersMappTemp ";
+                dataLibrary.ExecuteNonQuery(trans, CommandType.Text, query);
 
                 //DELETING FROM UCAddrMast,UCOrgaBranMapp and UCBranMast
-                funcName = "DELETE FROM UCAddrMast A WHERE AddrID IN (Select AddrID FROM UCBranMast WHERE BranID = " + branchID + ")";
-                dataLibrary.ExecuteNonQuery(trans, CommandType.Text, funcName);
+                query = "DELETE FROM UCAddrMast A WHERE AddrID IN (Select AddrID FROM UCBranMast WHERE BranID = " + branchID + ")";
+                dataLibrary.ExecuteNonQuery(trans, CommandType.Text, query);
 
-                funcName = "DELETE FROM UCOrgaBranMapp 	WHERE BranID = " + branchID;
-                dataLibrary.ExecuteNonQuery(trans, CommandType.Text, funcName);
+                query = "DELETE FROM UCOrgaBranMapp 	WHERE BranID = " + branchID;
+                dataLibrary.ExecuteNonQuery(trans, CommandType.Text, query);
 
-                funcName = "DELETE FROM UCBranMast 	WHERE BranID = " + branchID;
-                dataLibrary.ExecuteNonQuery(trans, CommandType.Text, funcName);
+                query = "DELETE FROM UCBranMast 	WHERE BranID = " + branchID;
+                dataLibrary.ExecuteNonQuery(trans, CommandType.Text, query);
                
               
             }
@@ -804,17 +804,17 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
         /// </summary>
         private void OrganizationBranchTransfer(int oldBranchID, IDbTransaction trans)
         {
-            string funcName = "";
+            string query = "";
             int systemBranchID = 0;
             try
             {
-                funcName = " SELECT TOP 1 BranID FROM UCOrgaBranMapp WHERE SystReco = true ";
+                query = " SELECT TOP 1 BranID FROM UCOrgaBranMapp WHERE SystReco = true ";
                 // When no branch has SystReco set, ExecuteScalar returns null and the cast throws.
                 // The whole delete then rolls back.
-                systemBranchID = (int)dataLibrary.ExecuteScalar(trans, CommandType.Text, funcName);
+                systemBranchID = (int)dataLibrary.ExecuteScalar(trans, CommandType.Text, query);
 
-                funcName = " UPDATE UCSaleChanMast SET BranID = " + systemBranchID + " WHERE BranID = " + oldBranchID;
-                dataLibrary.ExecuteNonQuery(trans, CommandType.Text, funcName);
+                query = " UPDATE UCSaleChanMast SET BranID = " + systemBranchID + " WHERE BranID = " + oldBranchID;
+                dataLibrary.ExecuteNonQuery(trans, CommandType.Text, query);
 
             }
             catch (OleDbException)
@@ -834,14 +834,14 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
         /// </summary>
         private int GetNewID(IDbTransaction trans,string tableName,string columName)
 		{
-			string funcName = "";
+			string query = "";
 			int newID = 0;
 			DataTable  newIDTable = null;
 
 			try
 			{
-				funcName =" Select IIF(IsNull(Max(" + columName + ")),0,Max(" + columName + ")) + 1 as NewID From " + tableName;
-				newIDTable = dataLibrary.GetDataTable(trans, funcName);
+				query =" Select IIF(IsNull(Max(" + columName + ")),0,Max(" + columName + ")) + 1 as NewID From " + tableName;
+				newIDTable = dataLibrary.GetDataTable(trans, query);
 
 				// A missing row or a NULL result also falls back to 1.
 				if (newIDTable.Rows.Count > 0 && newIDTable.Rows[0]["NewID"] != DBNull.Value)
