@@ -628,11 +628,11 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
       bool newEntryFlag = false;
       int residentialAddressID = 0;
       int offiAddressID = 0;
-      int residentialAddrID = 0, officeAddrID = 0;
+      int groupResidentialAddrID = 0, groupOfficeAddrID = 0;
       try
       {
-        residentialAddrID = Convert.ToInt32(DBLibrary.IsNull(customerGroupRow["ResiAddrID"], typeof(int)));
-        officeAddrID = Convert.ToInt32(DBLibrary.IsNull(customerGroupRow["OffiAddrID"], typeof(int)));
+        groupResidentialAddrID = Convert.ToInt32(DBLibrary.IsNull(customerGroupRow["ResiAddrID"], typeof(int)));
+        groupOfficeAddrID = Convert.ToInt32(DBLibrary.IsNull(customerGroupRow["OffiAddrID"], typeof(int)));
         // A lone head row whose RowStatus is Normal has no edits. Only its stored address IDs are
         // copied into the ref values for the member pass, the bridge tables are refreshed with the
         // family code, and the method returns without calling the detail save procedure.
@@ -732,7 +732,7 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
               // A corporate member keeps no residential address. Its own old residential address
               // is deleted unless it is the group's or the head's.
               addressID = Convert.ToInt32(DBLibrary.IsNull(memberRow["ResiAddrID"], typeof (int)));
-              if ((addressID != 0 && addressID != groupHeadResidentialAddrID) && addressID != residentialAddrID)
+              if ((addressID != 0 && addressID != groupHeadResidentialAddrID) && addressID != groupResidentialAddrID)
               {
                 DeleteAddress(addressID, trans);
               }
@@ -749,15 +749,15 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
               // the member alone and not to the group or the head.
               if (Convert.ToInt32(memberRow["CheckResAddr"]) == GROUP)
               {
-                if (residentialAddressID != 0 && (residentialAddressID != groupHeadResidentialAddrID && residentialAddressID != residentialAddrID))
+                if (residentialAddressID != 0 && (residentialAddressID != groupHeadResidentialAddrID && residentialAddressID != groupResidentialAddrID))
                 {
                   DeleteAddress(residentialAddressID, trans);
                 }
-                memberRow["ResiAddrID"] = residentialAddressID = residentialAddrID;
+                memberRow["ResiAddrID"] = residentialAddressID = groupResidentialAddrID;
               }
               else if (Convert.ToInt32(memberRow["CheckResAddr"]) == GROUP_HEAD)
               {
-                if (residentialAddressID != 0 && (residentialAddressID != groupHeadResidentialAddrID && residentialAddressID != residentialAddrID))
+                if (residentialAddressID != 0 && (residentialAddressID != groupHeadResidentialAddrID && residentialAddressID != groupResidentialAddrID))
                 {
                   DeleteAddress(residentialAddressID, trans);
                 }
@@ -769,7 +769,7 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
                 // row is not the head) to an own address. The address and telephone IDs are
                 // cleared so SaveAddress and SaveTelephone insert new rows and leave the shared
                 // ones unchanged.
-                if (residentialAddressID != 0 && (residentialAddressID == residentialAddrID || (residentialAddressID == groupHeadResidentialAddrID && !isGroupHead)))
+                if (residentialAddressID != 0 && (residentialAddressID == groupResidentialAddrID || (residentialAddressID == groupHeadResidentialAddrID && !isGroupHead)))
                 {
                   memberRow["ResiAddrID"] = DBNull.Value;
                   foreach (DataRow telephoneDetail in residentialRows)
@@ -794,15 +794,15 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
             // address. This block also runs for corporate rows.
             if (Convert.ToInt32(memberRow["CheckOffAddr"]) == GROUP)
             {
-              if (offiAddressID != 0 && (offiAddressID != groupHeadOfficeAddrID && offiAddressID != officeAddrID))
+              if (offiAddressID != 0 && (offiAddressID != groupHeadOfficeAddrID && offiAddressID != groupOfficeAddrID))
               {
                 DeleteAddress(offiAddressID, trans);
               }
-              memberRow ["OffiAddrID"] = offiAddressID = officeAddrID;
+              memberRow ["OffiAddrID"] = offiAddressID = groupOfficeAddrID;
             }
             else if (Convert.ToInt32(memberRow["CheckOffAddr"]) == GROUP_HEAD)
             {
-              if (offiAddressID != 0 && (offiAddressID != groupHeadOfficeAddrID && offiAddressID != officeAddrID))
+              if (offiAddressID != 0 && (offiAddressID != groupHeadOfficeAddrID && offiAddressID != groupOfficeAddrID))
               {
                 DeleteAddress(offiAddressID, trans);
               }
@@ -812,7 +812,7 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
             {
               // This clears the office address and telephone IDs so a member leaving a shared
               // office address gets new rows. It does not overwrite the group's or head's address.
-              if (offiAddressID != 0 && (offiAddressID == officeAddrID || (offiAddressID == groupHeadOfficeAddrID && !isGroupHead)))
+              if (offiAddressID != 0 && (offiAddressID == groupOfficeAddrID || (offiAddressID == groupHeadOfficeAddrID && !isGroupHead)))
               {
                 memberRow["OffiAddrID"] = DBNull.Value;
                 foreach (DataRow telephoneDetail in officeRows)
@@ -1814,22 +1814,22 @@ namespace Bralerio.AppServices.DataAccess.AccessDAL.VMGold
             strFamilyCode = dataTable.Rows[0]["GrouCode"] == DBNull.Value ? "" : Convert.ToString(dataTable.Rows[0]["GrouCode"]);
           }
 
-          DataTable dataTable1 = new DataTable();
-          dataTable1.Columns.Add("MembID", typeof(int));
-          dataTable1.Columns.Add("ModiBy", typeof(int));
-          dataTable1.Columns.Add("CheckResAddr", typeof(short));
-          dataTable1.Columns.Add("CheckOffAddr", typeof(short));
-          DataRow drow = dataTable1.NewRow();
-          drow["MembID"] = memberID;
-          drow["ModiBy"] = modyBy;
+          DataTable memberTable = new DataTable();
+          memberTable.Columns.Add("MembID", typeof(int));
+          memberTable.Columns.Add("ModiBy", typeof(int));
+          memberTable.Columns.Add("CheckResAddr", typeof(short));
+          memberTable.Columns.Add("CheckOffAddr", typeof(short));
+          DataRow memberRow = memberTable.NewRow();
+          memberRow["MembID"] = memberID;
+          memberRow["ModiBy"] = modyBy;
           // NotApplicable makes DeleteCustomerGroupDetail delete the member's own residential and
           // office addresses as well.
-          drow["CheckResAddr"] = (int)CheckAddressOption.NotApplicable;
-          drow["CheckOffAddr"] = (int)CheckAddressOption.NotApplicable;
+          memberRow["CheckResAddr"] = (int)CheckAddressOption.NotApplicable;
+          memberRow["CheckOffAddr"] = (int)CheckAddressOption.NotApplicable;
 
-          dataTable1.Rows.Add(drow);
+          memberTable.Rows.Add(memberRow);
 
-          this.DeleteCustomerGroupDetail(ref idbTransaction, drow);
+          this.DeleteCustomerGroupDetail(ref idbTransaction, memberRow);
         }
         // The group's addresses, settings and group row are removed after all members, within the
         // same transaction.
